@@ -13,7 +13,8 @@ public class Gestore : MonoBehaviour
 
     void Start()
     {
-        staticVar.stato = string.Empty;
+        // Launch asks Google_Helper to sign in once; its answer brings the menu state.
+        staticVar.stato = "start_GPS";
         // Best score and game count persist under "Punti" and "Partite". A missing key reads as 0,
         // so BEST stays hidden until a score is made.
         staticVar.best = PlayerPrefs.GetInt("Punti");

@@ -31,7 +31,15 @@ public class Google_Helper : MonoBehaviour
     //Per l'avvio del servizio Google play
     public void ToGoogleService()
     {
-        Social.localUser.Authenticate((bool success) => { });
+        // Success or not, the launch's sign-in ends in the menu state; a button's sign-in leaves the
+        // state alone.
+        Social.localUser.Authenticate((bool success) =>
+        {
+            if (staticVar.stato == "start_wait")
+            {
+                staticVar.stato = "attesa";
+            }
+        });
     }
 
     //apri la classifica dei miglior punteggi

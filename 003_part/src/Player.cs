@@ -270,19 +270,18 @@ public class Player : MonoBehaviour
         {
             if(staticVar.noADV==0)
             {
-                // Scores under 8 add 1, from 9 to 39 add 2, and above 40 add 3. Scores of exactly
-                // 8 and 40 add nothing.
+                // Scores under 8 add 1, from 8 to 39 add 2, and 40 and over add 3.
                 if (staticVar.punti < 8)
                 {
                     staticVar.showUnityADV++;
                 }
 
-                if (staticVar.punti > 8 && staticVar.punti < 40)
+                if (staticVar.punti >= 8 && staticVar.punti < 40)
                 {
                     staticVar.showUnityADV += 2;
                 }
 
-                if (staticVar.punti > 40)
+                if (staticVar.punti >= 40)
                 {
                     staticVar.showUnityADV += 3;
                 }
