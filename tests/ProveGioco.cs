@@ -54,13 +54,24 @@ public class ProveGioco : IDisposable
         scena.Fotogrammi(1, Giocatore.eulerAngles.y > 180 + Math.Clamp(30 * (x - Giocatore.position.x), -40, 40));
     }
 
+    /// <summary>Steers through the gaps until the score reaches punti.</summary>
+    void Segna(int punti)
+    {
+        while (staticVar.stato == "play" && staticVar.punti < punti)
+        {
+            Guida();
+        }
+        Assert.Equal(punti, staticVar.punti);
+    }
+
     /// <summary>A game that scores punti, then hits a wall; waits for the menu or a panel.</summary>
     void Partita(int punti)
     {
         Tocca("Play");
+        Segna(punti);
         while (staticVar.stato == "play")
         {
-            Guida(staticVar.punti < punti ? 0 : 2.2f);
+            Guida(2.2f);
         }
         Assert.Equal(punti, staticVar.punti);
         scena.Fotogrammi(33);
@@ -107,10 +118,10 @@ public class ProveGioco : IDisposable
         Assert.Equal("play", staticVar.stato);
     }
 
-    /// <summary>Runs 16 frames, then checks the side of the heading and of the drift in one more.</summary>
+    /// <summary>Runs 24 frames, then checks the side of the heading and of the drift in one more.</summary>
     void Sterza(bool tocco, int verso)
     {
-        scena.Fotogrammi(16, tocco);
+        scena.Fotogrammi(24, tocco);
         float x = Giocatore.position.x;
         scena.Fotogrammi(1, tocco);
         Assert.InRange(Giocatore.eulerAngles.y, 129, 231);
@@ -129,8 +140,8 @@ public class ProveGioco : IDisposable
         Tocca("Opzioni");
         Tocca("Direzione");
         Tocca("Play");
-        Sterza(true, 1);
         Sterza(false, -1);
+        Sterza(true, 1);
     }
 
     [Fact]
@@ -138,16 +149,16 @@ public class ProveGioco : IDisposable
     {
         Avvia();
         Tocca("Play");
-        while (staticVar.punti < 3)
+        while (staticVar.stato == "play" && staticVar.punti < 3)
         {
             Guida();
             float z = Giocatore.position.z;
             foreach (Transform muro in scena.campo.transform)
             {
-                bool primi = muro.name == "muro_0" || muro.name == "muro_1" || muro.name == "muro_2";
-                Assert.Equal((primi || muro.position.z - z < 12) && z - muro.position.z <= 15, muro.gameObject.activeSelf);
+                Assert.Equal((muro.position.z < 30 || muro.position.z - z < 12) && z - muro.position.z <= 15, muro.gameObject.activeSelf);
             }
         }
+        Assert.Equal(3, staticVar.punti);
         Muori();
         Tocca("Play");
         foreach (Transform muro in scena.campo.transform)
@@ -161,18 +172,12 @@ public class ProveGioco : IDisposable
     {
         Avvia();
         Tocca("Play");
-        while (staticVar.punti < 1)
-        {
-            Guida();
-        }
+        Segna(1);
         Guida();
         Assert.Equal("1", scena.punteggio.text);
         Assert.Equal(1, PlayerPrefs.GetInt("Punti"));
         Assert.False(staticVar.record);
-        while (staticVar.punti < 16)
-        {
-            Guida();
-        }
+        Segna(16);
         Assert.Contains("YOUR_ACHIEVEMENT_ID_POINTS_10", PlayGamesPlatform.Instance.achievements);
         Assert.True(staticVar.record);
         Assert.Equal(16, PlayerPrefs.GetInt("Punti"));
@@ -194,7 +199,7 @@ public class ProveGioco : IDisposable
         {
             scena.Fotogrammi(1);
         }
-        Assert.True(Giocatore.position.x > 3);
+        Assert.InRange(Giocatore.position.x, 3, 3.1);
         Assert.True(scena.giocatore.GetComponentInChildren<ParticleSystem>().isPlaying);
         Assert.True(scena.giocatore.GetComponent<AudioSource>().isPlaying);
         Assert.Equal(3, PlayGamesPlatform.Instance.scores["YOUR_LEADERBOARD_ID"]);
@@ -374,16 +379,13 @@ public class ProveGioco : IDisposable
         Assert.True(scena.musica.GetComponent<AudioSource>().isPlaying);
         Puntino primo = Assert.Single(UnityEngine.Object.FindObjectsOfType<Puntino>());
         float inizio = Time.time;
-        while (primo.gameObject.activeInHierarchy)
+        while (primo.gameObject.activeInHierarchy && staticVar.stato == "play")
         {
             Guida();
         }
         Assert.InRange(Time.time - inizio, 3.9, 4.1);
         Assert.True(scena.sfondo.transform.position.z < sfondo);
-        while (staticVar.punti < 2)
-        {
-            Guida();
-        }
+        Segna(2);
         Guida();
         Assert.Equal(Giocatore.position.z - 1.5f, scena.camera.transform.position.z, 3);
         Muori();
