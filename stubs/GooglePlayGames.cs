@@ -17,11 +17,7 @@ namespace GooglePlayGames
         public bool authenticated { get; private set; }
         public ILocalUser localUser => this;
 
-        public static PlayGamesPlatform Activate()
-        {
-            Social.Active = Instance;
-            return Instance;
-        }
+        public static void Activate() => Social.Active = Instance;
 
         public void Authenticate(Action<bool> callback)
         {

@@ -136,8 +136,7 @@ namespace UnityEngine
     public enum LightShadows
     {
         None,
-        Hard,
-        Soft
+        Hard
     }
 
     public class Light : Component
