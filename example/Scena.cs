@@ -22,7 +22,7 @@ public class Scena
     {
         Engine.Reset();
         GameObject menu = new GameObject("Pulsanti");
-        GameObject frasi = Pulsante("Frasi", null);
+        GameObject frasi = new GameObject("Frasi");
         GameObject pulsantiFrasi = new GameObject("PulsantiFrasi");
         GameObject pulsantiQuit = new GameObject("PulsantiQuit");
         punteggio = Oggetto("Punteggio", null).AddComponent<Text>();
