@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using GoogleMobileAds.Api;
 using GooglePlayGames;
@@ -49,7 +50,7 @@ public class ProveGioco : IDisposable
     /// <summary>One frame steering for the next gap, or, with scarto, for the block beside it.</summary>
     void Guida(float scarto = 0)
     {
-        float x = scena.ProssimoMuro().position.x;
+        float x = scena.ProssimoMuro()?.position.x ?? 0;
         x += x < 0 ? scarto : -scarto;
         scena.Fotogrammi(1, Giocatore.eulerAngles.y > 180 + Math.Clamp(30 * (x - Giocatore.position.x), -40, 40));
     }
@@ -165,6 +166,13 @@ public class ProveGioco : IDisposable
         {
             Assert.Equal(muro.position.z < 30, muro.gameObject.activeSelf);
         }
+        Segna(1000);
+        for (int fotogramma = 0; fotogramma < 4 * 32; fotogramma++)
+        {
+            Guida();
+        }
+        Assert.Equal("play", staticVar.stato);
+        Assert.All(scena.campo.transform.Cast<Transform>(), muro => Assert.False(muro.gameObject.activeSelf));
     }
 
     [Fact]

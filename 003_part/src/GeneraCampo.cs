@@ -57,14 +57,14 @@ public class GeneraCampo : MonoBehaviour
     void Update()
     {
         // One wall is revealed per frame once it is less than 12 ahead of the player. n1 trails,
-        // hiding walls more than 15 behind.
-        if (muri[n].transform.position.z < posPlayer.position.z + 12)
+        // hiding walls more than 15 behind. Both stop after the last wall.
+        if (n < muri.Length && muri[n].transform.position.z < posPlayer.position.z + 12)
         {
             muri[n].SetActive(true);
             n++;
         }
 
-        if (posPlayer.position.z - muri[n1].transform.position.z > 15)
+        if (n1 < muri.Length && posPlayer.position.z - muri[n1].transform.position.z > 15)
         {
             muri[n1].SetActive(false);
             n1++;
