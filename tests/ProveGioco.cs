@@ -47,7 +47,7 @@ public class ProveGioco : IDisposable
 
     Transform Giocatore => scena.giocatore.transform;
 
-    /// <summary>One frame steering for the next gap, or, with scarto, for the block beside it.</summary>
+    /// <summary>One frame steering for the next gap, or, with scarto, for the block beside it; for x 0 past the last wall.</summary>
     void Guida(float scarto = 0)
     {
         float x = scena.ProssimoMuro()?.position.x ?? 0;
