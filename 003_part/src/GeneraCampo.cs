@@ -21,7 +21,7 @@ public class GeneraCampo : MonoBehaviour
     {
         posmuro.y = 10.8f;
 
-        for (n = 0; n < 1000; n++)
+        for (n = 0; n < muri.Length; n++)
         {
             vermuro = Random.Range(0, muro.Length);
             // Random.Range on ints leaves out the upper bound, so x lies in 0 to distanza-1 with
@@ -39,7 +39,7 @@ public class GeneraCampo : MonoBehaviour
             }
 
 
-            muri[n] = Instantiate(muro[vermuro], new Vector3(posmuro.x, 0, posmuro.y), Quaternion.identity) as GameObject;
+            muri[n] = Instantiate(muro[vermuro], new Vector3(posmuro.x, 0, posmuro.y), Quaternion.identity);
             muri[n].transform.parent = transform;
             muri[n].name = "muro_" + n;
             if (n > 2)
@@ -74,7 +74,7 @@ public class GeneraCampo : MonoBehaviour
         // starts on the same field.
         if(staticVar.stato == "azzeraCampo")
         {
-            for (n = 0; n < 1000; n++)
+            for (n = 0; n < muri.Length; n++)
             {
                 if(n>2)
                 {
